@@ -309,7 +309,6 @@ namespace MoneyCounter
                     {
                         result3[i] = result3[i].Replace("`", "");
 
-                        newK.Add(result3[i]);
 
                         if (result3[i].Contains("history"))
                         {
@@ -327,6 +326,11 @@ namespace MoneyCounter
                                 RETURN.Add(Cell.ToString());
                             }
                         }
+                        // Only a name that gave a value is kept, so newK and RETURN line up.
+                        if (RETURN.Count > newK.Count)
+                        {
+                            newK.Add(result3[i]);
+                        }
 
 
                     }
@@ -338,9 +342,6 @@ namespace MoneyCounter
                     string LastD = "Data Get:\n";
                     for (int i = 0; i < RETURN.Count; i++)
                     {
-                        // newK and RETURN line up only if every name matched. A name containing
-                        // "history" or an unknown name adds to newK but not to RETURN, which
-                        // shifts the pairing.
                         LastD += newK[i] + " -> " + RETURN[i] + "\n";
                     }
                     RETURN.Add(LastD);
@@ -376,15 +377,15 @@ namespace MoneyCounter
                         setL.Add(result3[i]);
                         if (names[i].Contains("money"))
                         {
-                            // int.Parse rejects decimal values, so SET can only store whole
-                            // numbers. Labels and the progress bar are not refreshed here.
-                            AllMoney = int.Parse(result3[i]);
+                            AllMoney = float.Parse(result3[i]);
                         }
                         else if (names[i].Contains("mission"))
                         {
-                            Cell = int.Parse(result3[i]);
+                            Cell = float.Parse(result3[i]);
                         }
                     }
+                    ReloadLabelMoney();
+                    ReSumMission();
                 }
                 string LastD = "New Data is :\n";
                 for (int i = 0; i < names.Count; i++)
