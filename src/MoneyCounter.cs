@@ -370,9 +370,8 @@ namespace MoneyCounter
                     String[] result1 = fullTE.Split(new string[] { "set(" }, 2, StringSplitOptions.RemoveEmptyEntries);
                     String[] result2 = result1[1].Split(new string[] { ")" }, 2, StringSplitOptions.RemoveEmptyEntries);
                     String[] result3 = result2[0].Split(new string[] { "," }, 2, StringSplitOptions.RemoveEmptyEntries);
-                    // There must be at least as many values in set() as names in name(); otherwise
-                    // result3[i] throws.
-                    for (int i = 0; i < names.Count; i++)
+                    // Only the names that have a value in set() are set; the others stay as they are.
+                    for (int i = 0; i < names.Count && i < result3.Length; i++)
                     {
                         setL.Add(result3[i]);
                         if (names[i].Contains("money"))
@@ -388,7 +387,7 @@ namespace MoneyCounter
                     ReSumMission();
                 }
                 string LastD = "New Data is :\n";
-                for (int i = 0; i < names.Count; i++)
+                for (int i = 0; i < setL.Count; i++)
                 {
                     LastD += names[i] + " -> " + setL[i] + "\n";
                 }
