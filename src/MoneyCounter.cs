@@ -294,13 +294,11 @@ namespace MoneyCounter
             {
                 List<string> newK = new List<string>();
 
-                string fullTE = Q;
 
 
-
-                if (fullTE.Contains("name("))
+                if (Q.Contains("name("))
                 {
-                    String[] result1 = fullTE.Split(new string[] { "name(" }, 2, StringSplitOptions.RemoveEmptyEntries);
+                    String[] result1 = Q.Split(new string[] { "name(" }, 2, StringSplitOptions.RemoveEmptyEntries);
                     String[] result2 = result1[1].Split(new string[] { ")" }, 2, StringSplitOptions.RemoveEmptyEntries);
                     // The split limit is 2, so at most two names are read:
                     // "name(`money`,`mission`)" gives "money" and "mission".
@@ -351,12 +349,11 @@ namespace MoneyCounter
             }
             else if (Q.Contains("SET"))
             {
-                string fullTE = Q;
                 List<string> names = new List<string>();
                 List<string> setL = new List<string>();
-                if (fullTE.Contains("name("))
+                if (Q.Contains("name("))
                 {
-                    String[] result1 = fullTE.Split(new string[] { "name(" }, 2, StringSplitOptions.RemoveEmptyEntries);
+                    String[] result1 = Q.Split(new string[] { "name(" }, 2, StringSplitOptions.RemoveEmptyEntries);
                     String[] result2 = result1[1].Split(new string[] { ")" }, 2, StringSplitOptions.RemoveEmptyEntries);
                     String[] result3 = result2[0].Split(new string[] { "," }, 2, StringSplitOptions.RemoveEmptyEntries);
                     for (int i = 0; i < result3.Length; i++)
@@ -365,9 +362,9 @@ namespace MoneyCounter
                         names.Add(result3[i]);
                     }
                 }
-                if (fullTE.Contains("set("))
+                if (Q.Contains("set("))
                 {
-                    String[] result1 = fullTE.Split(new string[] { "set(" }, 2, StringSplitOptions.RemoveEmptyEntries);
+                    String[] result1 = Q.Split(new string[] { "set(" }, 2, StringSplitOptions.RemoveEmptyEntries);
                     String[] result2 = result1[1].Split(new string[] { ")" }, 2, StringSplitOptions.RemoveEmptyEntries);
                     String[] result3 = result2[0].Split(new string[] { "," }, 2, StringSplitOptions.RemoveEmptyEntries);
                     // Only the names that have a value in set() are set; the others stay as they are.
@@ -397,12 +394,11 @@ namespace MoneyCounter
             }
             else if (Q.Contains("FUNC"))
             {
-                string fullTE = Q;
                 string LastD = "We Use Func:\n";
                 int fSum = 0;
                 // This only recomputes AllMoney from the history entries; the goal is left
                 // untouched.
-                if (fullTE.Contains("reSumUseHistory"))
+                if (Q.Contains("reSumUseHistory"))
                 {
                     fSum++;
                     LastD += fSum.ToString() + " : reSumUseHistory\n";
