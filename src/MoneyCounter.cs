@@ -7,7 +7,7 @@ namespace MoneyCounter
     {
         public List<string> Info = new List<string>();
         public float AllMoney = 0f;
-        public float Cell = 00f;
+        public float Cell = 0f;
         public System.Windows.Forms.Label MoneyLabel;
         public System.Windows.Forms.Label CellL;
         public System.Windows.Forms.ListBox HistoryBox;
@@ -187,10 +187,9 @@ namespace MoneyCounter
         }
         public void ReSumMission()
         {
-            float RES = 0;
             // A goal of 0 gives x/0, which is Infinity and clamps to 100, or 0/0, which is NaN and
             // becomes 0. Example: 30 saved of a 120 goal gives 25%.
-            RES = (AllMoney / Cell) * 100;
+            float RES = (AllMoney / Cell) * 100;
             if (float.IsNaN(RES))
             {
                 RES = 0;
@@ -205,8 +204,7 @@ namespace MoneyCounter
             }
             // The cast truncates the value, so 99.9% displays as 99. The value stays within
             // 0..100, the ProgressBar's default range.
-            int pcent = (int)RES;
-            pb.Value = pcent;
+            pb.Value = (int)RES;
             CellL.Text = Cell.ToString();
         }
         public void SaveDB(string filePath)
