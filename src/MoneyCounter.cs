@@ -212,7 +212,7 @@ namespace MoneyCounter
             string fullText = "";
             // The layout written here is the one the readers expect: the money line, "history:",
             // the entries, ";", then the mission line.
-            fullText += ("{" + "\nmoney : " + AllMoney.ToString() + "\nhistory:\n");
+            fullText += ("{\nmoney : " + AllMoney.ToString() + "\nhistory:\n");
             for (int i = 0; i < History.Count; i++)
             {
                 // History holds the formatted "i : amount" strings, so it must be rebuilt by
@@ -271,7 +271,7 @@ namespace MoneyCounter
         {
             var fullpath = filepath + "\\" + name + ".db";
             // A new file holds one zero entry, so its history starts with one item.
-            System.IO.File.WriteAllText(fullpath, "{\nmoney : 0\nhistory:\n0 : 0" + "\n;\nmission : 0\n}");
+            System.IO.File.WriteAllText(fullpath, "{\nmoney : 0\nhistory:\n0 : 0\n;\nmission : 0\n}");
         }
         public void ReloadHistorySum(string sum, int index)
         {
